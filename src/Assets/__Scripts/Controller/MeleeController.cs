@@ -1,0 +1,14 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MeleeController : WeaponController
+{
+    protected override IEnumerator Strike()
+    {
+        anim.SetTrigger(animTrigger);
+        yield return new WaitForSeconds(0.1f);
+
+        GameObject bullet = Instantiate(GetRandomBullet(), bulletPos.position, Quaternion.identity);
+    }
+}

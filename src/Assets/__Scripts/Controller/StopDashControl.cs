@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class StopDashControl : MonoBehaviour
+{
+    public void StopDashing()
+    {
+        DashController player = FindObjectOfType<DashController>();
+        player.StopDash();
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DestroySelfTimer : MonoBehaviour
+{
+    [SerializeField]
+    private float timer;
+    private void Start()
+    {
+        Destroy(gameObject, timer);
+    }
+
+}

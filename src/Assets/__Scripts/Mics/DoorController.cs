@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DoorController : MonoBehaviour
+{
+    [SerializeField] private Animator anim;
+
+    public void Open()
+    {
+        anim.SetTrigger("Open");
+    }
+}
