@@ -13,10 +13,12 @@ static class Game
 		return string.Join("\n", commands.Select(Host.Do));
 	}
 
-	// A fight at that stage, past the ready countdown.
+	// A fight at that stage, past the ready countdown, after half a second on the menu (the first attack's cooldown counts
+	// from the game's start).
 	public static void Fight(int level, RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
 	{
 		Host.Boot(platform);
+		Do("wait 0.5");
 		PlayerPrefs.SetInt("Level", level);
 		SceneManager.LoadScene("Fight");
 		Do("wait 4.1");

@@ -62,6 +62,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, key, pref and log line: a new start.</summary>
         public static void Reset(int seed = 1)
         {
+            foreach (var g in all) foreach (var c in g.components) c.destroyed = g.destroyed = true;
             all.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear(); Log.Clear();
             Input.down.Clear(); Input.held.Clear(); PlayerPrefs.DeleteAll();
             frame = fixedSteps = 0; realtime = 0; sceneIndex = nextScene = -1; loading = false;
