@@ -46,21 +46,13 @@ namespace UnityEngine
                     type = type.BaseType;
                 }
                 if (f == null) throw new System.MissingFieldException(target.GetType().Name, (string)pairs[i]);
-                var value = pairs[i + 1];
-                f.SetValue(target, value is System.Array a && f.FieldType.IsArray && a.GetType() != f.FieldType ? Cast(a, f.FieldType.GetElementType()) : value);
+                f.SetValue(target, pairs[i + 1]);
             }
             return target;
         }
 
-        static System.Array Cast(System.Array a, System.Type element)
-        {
-            var array = System.Array.CreateInstance(element, a.Length);
-            System.Array.Copy(a, array, a.Length);
-            return array;
-        }
-
         /// <summary>Forgets every object, scene, key, pref and log line: a new start.</summary>
-        public static void Reset(int seed = 1)
+        public static void Reset()
         {
             foreach (var g in all) foreach (var c in g.components) c.destroyed = g.destroyed = true;
             all.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear(); Log.Clear();
@@ -68,7 +60,7 @@ namespace UnityEngine
             frame = fixedSteps = 0; realtime = 0; sceneIndex = nextScene = -1; loading = false;
             Time.time = 0; Time.timeScale = 1; Time.fixedDeltaTime = Step; AudioListener.volume = 1;
             Application.platform = RuntimePlatform.LinuxPlayer;
-            Random.rng = new System.Random(seed);
+            Random.rng = new System.Random(1);
         }
 
         static IEnumerable<MonoBehaviour> Behaviours() =>
@@ -251,7 +243,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
     }
 
     public static class SceneManager
@@ -259,6 +250,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
         public static void LoadScene(string sceneName) => Engine.LoadScene(Engine.scenes.FindIndex(s => s.name == sceneName));
         public static Scene GetActiveScene() =>
-            new Scene { buildIndex = Engine.sceneIndex, name = Engine.sceneIndex < 0 ? null : Engine.scenes[Engine.sceneIndex].name };
+            new Scene { name = Engine.sceneIndex < 0 ? null : Engine.scenes[Engine.sceneIndex].name };
     }
 }
