@@ -108,6 +108,11 @@ public static class Host
 		{
 			text += $"\n{enemy.name} {enemy.GetCurrentHealth():0.00} at {enemy.transform.position}" + (enemy.IsAlive ? "" : " dead");
 		}
+		var camera = Object.FindObjectOfType<CameraController>();
+		if (camera)
+		{
+			text += "\ncamera at " + camera.transform.position;
+		}
 		var others = Engine.Live().Where(g => g.transform.parent == null && g.name.EndsWith("(Clone)") && !g.GetComponent<EnemyController>());
 		if (others.Any())
 		{
