@@ -49,8 +49,8 @@ public class MenuTests
 		Host.Boot();
 		PlayerPrefs.SetInt("MaxLevel", 2);
 		SceneManager.LoadScene("MainScene");
-		var screen = Game.Do("wait 0.1", "call MainSceneManager.Play");
-		Assert.StartsWith("[Fight]", screen.Split('\n')[^5]);
+		Game.Do("wait 0.1");
+		Assert.StartsWith("[Fight]", Game.Do("call MainSceneManager.Play"));
 		Assert.Equal(2, PlayerPrefs.GetInt("Level"));
 		Assert.Equal("Enemy2(Clone)", Game.Enemy.name);
 	}
