@@ -107,11 +107,11 @@ namespace UnityEngine
                 if (Runs(b) && b.awoken) { b.started = true; Send(b, "Start"); }
             if (Time.timeScale > 0 && Time.fixedDeltaTime > 0)
             {
-                foreach (var b in Behaviours()) if (Runs(b) && b.started) Send(b, "FixedUpdate");
+                Broadcast("FixedUpdate");
                 Physics2D.Simulate(Time.fixedDeltaTime);
                 fixedSteps++;
             }
-            foreach (var b in Behaviours()) if (Runs(b) && b.started) Send(b, "Update");
+            Broadcast("Update");
             foreach (var r in routines.ToList())
                 if (!r.owner || !r.owner.gameObject.activeInHierarchy) routines.Remove(r);
                 else if (routines.Contains(r) && Due(r)) Resume(r);
@@ -127,6 +127,11 @@ namespace UnityEngine
             }
             if (nextScene >= 0) LoadNow();
             Input.down.Clear();
+        }
+
+        static void Broadcast(string message)
+        {
+            foreach (var b in Behaviours()) if (Runs(b) && b.started) Send(b, message);
         }
 
         internal static void StartRoutine(MonoBehaviour owner, IEnumerator routine)

@@ -97,7 +97,7 @@ namespace UnityEngine
         const float Touch = 1e-3f;
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        static List<Collider2D> Colliders() => Engine.Live().Where(g => g.activeInHierarchy)
+        static List<Collider2D> Colliders(int layerMask = ~0) => Engine.Live().Where(g => g.activeInHierarchy && (layerMask & 1 << g.layer) != 0)
             .SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
 
         static bool Overlap(Collider2D a, Collider2D b, float margin) =>
@@ -108,16 +108,17 @@ namespace UnityEngine
             var bodies = Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList();
             foreach (var body in bodies) body.Move(step);
             var colliders = Colliders().Where(c => !c.isTrigger).ToList();
-            foreach (var c in colliders.Where(c => c.Body is Rigidbody2D b && b.gravityScale != 0))
-                foreach (var ground in colliders.Where(g => g.Body == null && Overlap(c, g, 0)))
-                    PushOut(c, ground);
+            var bodyOf = colliders.ToDictionary(c => c, c => c.Body);
+            foreach (var c in colliders.Where(c => bodyOf[c] is Rigidbody2D b && b.gravityScale != 0))
+                foreach (var ground in colliders.Where(g => bodyOf[g] == null && Overlap(c, g, 0)))
+                    PushOut(c, bodyOf[c], ground);
             var now = new HashSet<(Collider2D, Collider2D)>();
             var contacts = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if ((a.Body == null && b.Body == null) || a.Body == b.Body || !Overlap(a, b, Touch)) continue;
+                    if (bodyOf[a] == bodyOf[b] || !Overlap(a, b, Touch)) continue;
                     now.Add((a, b));
                     if (!touching.Contains((a, b))) contacts.Add((a, b));
                 }
@@ -131,9 +132,8 @@ namespace UnityEngine
             }
         }
 
-        static void PushOut(Collider2D c, Collider2D ground)
+        static void PushOut(Collider2D c, Rigidbody2D body, Collider2D ground)
         {
-            var body = c.Body;
             float right = ground.Max.x - c.Min.x, left = c.Max.x - ground.Min.x, up = ground.Max.y - c.Min.y, down = c.Max.y - ground.Min.y;
             float dx = right < left ? right : -left, dy = up < down ? up : -down;
             if (Mathf.Abs(dx) < Mathf.Abs(dy))
@@ -162,7 +162,7 @@ namespace UnityEngine
         {
             var hit = new RaycastHit2D();
             float nearest = float.MaxValue;
-            foreach (var c in Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
+            foreach (var c in Colliders(layerMask))
             {
                 // The segment's entry into the box (slabs), if it enters.
                 float enter = 0, exit = 1;
@@ -185,7 +185,7 @@ namespace UnityEngine
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) =>
-            Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0).Where(c =>
+            Colliders(layerMask).Where(c =>
             {
                 var nearest = new Vector2(Mathf.Clamp(point.x, c.Min.x, c.Max.x), Mathf.Clamp(point.y, c.Min.y, c.Max.y));
                 return (nearest - point).magnitude <= radius;
