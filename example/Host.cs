@@ -11,12 +11,16 @@ public static class Host
 	public static void Main(string[] args)
 	{
 		var platform = RuntimePlatform.LinuxPlayer;
-		if (args.Length == 2 && args[0] == "--platform" && !Enum.TryParse(args[1], out platform))
+		int fps = -1;
+		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
-			Console.WriteLine("unknown platform: " + args[1]);
-			return;
+			if (args[i] == "--platform" && !Enum.TryParse(args[i + 1], out platform) || args[i] == "--fps" && !int.TryParse(args[i + 1], out fps))
+			{
+				Console.WriteLine("unknown " + args[i].TrimStart('-') + ": " + args[i + 1]);
+				return;
+			}
 		}
-		Console.WriteLine(Boot(platform));
+		Console.WriteLine(Boot(platform, fps));
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -25,10 +29,11 @@ public static class Host
 		}
 	}
 
-	public static string Boot(RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
+	public static string Boot(RuntimePlatform platform = RuntimePlatform.LinuxPlayer, int fps = -1)
 	{
 		Engine.Reset();
 		Application.platform = platform;
+		Application.targetFrameRate = fps;
 		Scenes.Register();
 		SceneManager.LoadScene(0);
 		Run(3);
@@ -64,7 +69,7 @@ public static class Host
 			case "call" when Call(arg):
 				break;
 			case "wait" when float.TryParse(arg, System.Globalization.CultureInfo.InvariantCulture, out seconds) && seconds >= 0:
-				Run((int)Math.Round(seconds / Engine.Step) - 1);
+				Run((int)Math.Round(seconds / Engine.FrameTime) - 1);
 				break;
 			default:
 				return "? not understood: " + command + " (key NAME, hold NAME, release NAME, click NAME, call TYPE.METHOD, wait SECONDS)";

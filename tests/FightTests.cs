@@ -29,6 +29,10 @@ public class FightTests
 		Game.Do("release UpArrow");
 		Assert.DoesNotContain("IsJumping", Game.Do("wait 0.8"));
 		Assert.Equal(0.8f, player.transform.position.y, 3);
+
+		Game.Fight(1, fps: 25);
+		Game.Do("hold LeftArrow", "wait 0.5");
+		Assert.Equal(x, Game.Player.transform.position.x, 0.2f); // as far in the same time at another frame rate
 	}
 
 	[Fact]
@@ -157,10 +161,14 @@ public class FightTests
 	[Fact]
 	public void J17_EnemyApproachesFleesAndStopsWhenNotVisible()
 	{
+		Game.Fight(1, fps: 25);
+		Game.Do("wait 4.5");
+		float slow = Game.Enemy.transform.position.x;
 		Game.Fight(1);
 		var enemy = Game.Enemy;
-		Game.Do("wait 3");
+		Game.Do("wait 4.5");
 		Assert.True(enemy.transform.position.x < 3f && enemy.transform.right.x < 0);
+		Assert.Equal(enemy.transform.position.x, slow, 0.2f); // as far in the same time at another frame rate
 		Game.Player.transform.position = At(enemy.transform.position.x - 0.3f);
 		float x = enemy.transform.position.x;
 		Game.Do("wait 2");

@@ -15,9 +15,9 @@ static class Game
 
 	// A fight at that stage, past the ready countdown, after half a second on the menu (the first attack's cooldown counts
 	// from the game's start).
-	public static void Fight(int level, RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
+	public static void Fight(int level, RuntimePlatform platform = RuntimePlatform.LinuxPlayer, int fps = -1)
 	{
-		Host.Boot(platform);
+		Host.Boot(platform, fps);
 		Do("wait 0.5");
 		PlayerPrefs.SetInt("Level", level);
 		SceneManager.LoadScene("Fight");

@@ -6,9 +6,9 @@ using Xunit;
 public class PropTests
 {
 	// A fight whose enemy is off screen, so it neither moves nor hits.
-	static PlayerController Calm()
+	static PlayerController Calm(int fps = -1)
 	{
-		Game.Fight(1);
+		Game.Fight(1, fps: fps);
 		Game.Enemy.GetComponent<Renderer>().enabled = false;
 		return Game.Player;
 	}
@@ -39,6 +39,16 @@ public class PropTests
 		camera.GetComponent<CameraController>().TurnLockOn(null);
 		Game.Do("wait 3");
 		Assert.Equal(4f, camera.position.x);
+
+		foreach (int fps in new[] { -1, 25 })
+		{
+			player = Calm(fps);
+			camera = Object.FindObjectOfType<CameraController>().transform;
+			Game.Do("wait 2");
+			player.transform.position = new Vector3(3f, 0.8f);
+			Game.Do("wait 0.5");
+			Assert.Equal(0.8f, camera.position.x, 0.15f); // as far in the same time at either frame rate
+		}
 	}
 
 	[Fact]

@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static readonly List<(string name, System.Action build)> scenes = new List<(string, System.Action)>();
         internal static bool loading;
         internal static int frame, fixedSteps, sceneIndex = -1, nextScene = -1;
-        internal static double realtime;
+        internal static double realtime, fixedClock;
         static readonly Dictionary<(System.Type, string), MethodInfo> methods = new Dictionary<(System.Type, string), MethodInfo>();
 
         /// <summary>Sounds played, events sent and URLs opened, for the start's screen.</summary>
@@ -26,6 +26,9 @@ namespace UnityEngine
 
         internal class Routine { public MonoBehaviour owner; public IEnumerator routine; public object wait; public int frame, fixedSteps; public double due; }
         internal class Call { public MonoBehaviour owner; public string method; public float due, repeat; }
+
+        /// <summary>A frame's length: one fixed step, or 1/Application.targetFrameRate where that is set.</summary>
+        public static float FrameTime => Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : Step;
 
         public static void AddScene(string name, System.Action build) => scenes.Add((name, build));
         public static GameObject Template(GameObject g) { g.template = true; return g; }
@@ -57,9 +60,9 @@ namespace UnityEngine
             foreach (var g in all) foreach (var c in g.components) c.destroyed = g.destroyed = true;
             all.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear(); Log.Clear();
             Input.down.Clear(); Input.held.Clear(); PlayerPrefs.DeleteAll();
-            frame = fixedSteps = 0; realtime = 0; sceneIndex = nextScene = -1; loading = false;
+            frame = fixedSteps = 0; realtime = fixedClock = 0; sceneIndex = nextScene = -1; loading = false;
             Time.time = 0; Time.timeScale = 1; Time.fixedDeltaTime = Step; AudioListener.volume = 1;
-            Application.platform = RuntimePlatform.LinuxPlayer;
+            Application.platform = RuntimePlatform.LinuxPlayer; Application.targetFrameRate = -1;
             Random.rng = new System.Random(1);
         }
 
@@ -101,12 +104,15 @@ namespace UnityEngine
         public static void Frame()
         {
             frame++;
-            realtime += Step;
-            Time.time += Step * Time.timeScale;
+            realtime += FrameTime;
+            Time.deltaTime = FrameTime * Time.timeScale;
+            Time.time += Time.deltaTime;
+            fixedClock += Time.deltaTime;
             foreach (var b in Behaviours().Where(b => !b.started))
                 if (Runs(b) && b.awoken) { b.started = true; Send(b, "Start"); }
-            if (Time.timeScale > 0 && Time.fixedDeltaTime > 0)
+            while (Time.timeScale > 0 && Time.fixedDeltaTime > 0 && fixedClock >= Time.fixedDeltaTime - 1e-6)
             {
+                fixedClock -= Time.fixedDeltaTime;
                 Broadcast("FixedUpdate");
                 Physics2D.Simulate(Time.fixedDeltaTime);
                 fixedSteps++;
@@ -201,7 +207,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time, timeScale = 1, fixedDeltaTime = Engine.Step;
+        public static float time, deltaTime, timeScale = 1, fixedDeltaTime = Engine.Step;
     }
 
     public enum KeyCode { None, A, D, E, J, K, L, O, P, R, S, W, Escape, F10, UpArrow, DownArrow, RightArrow, LeftArrow }
@@ -239,6 +245,8 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         /// <summary>The app's id, which the Android activity stand-in gives as its package name.</summary>
         public static string identifier = "com.megafight.kungfu";
+        /// <summary>The device's frame rate; -1 runs one frame a fixed step. The start sets it (--fps 30).</summary>
+        public static int targetFrameRate = -1;
         public static void OpenURL(string url) => Engine.Log.Add("url " + url);
     }
 }

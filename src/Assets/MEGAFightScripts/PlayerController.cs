@@ -163,7 +163,7 @@ public class PlayerController : MonoBehaviour, IHarmable
 		if (myWeapon.IsAttacking == true && IsJumping == false)
 			return;
 
-		transform.Translate (transform.right * speed * Time.fixedDeltaTime * moveSpeed);
+		transform.Translate (transform.right * speed * Time.deltaTime * moveSpeed);
 	}
 
 	void Rotate(VelsaRel.Direction direction)

@@ -11,7 +11,7 @@ public class StateDeath : IState
             LeaveState();
             return;
         }
-        destroyTimer -= Time.fixedDeltaTime;
+        destroyTimer -= Time.deltaTime;
     }
 
     public override bool CheckDecision()

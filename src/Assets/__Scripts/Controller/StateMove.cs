@@ -32,7 +32,7 @@ public class StateMove : IState
             LeaveState();
             return;
         }
-        moveDuration -= Time.fixedDeltaTime;
+        moveDuration -= Time.deltaTime;
         if (flee)
         {
             Flee();
@@ -45,13 +45,13 @@ public class StateMove : IState
 
     private void MoveForwardTarget()
     {
-        ownerController.transform.Translate(ownerController.transform.right * FacingDirection.ToHorizontal(ownerController.facingDirection) * moveSpeed * Time.fixedDeltaTime);
+        ownerController.transform.Translate(ownerController.transform.right * FacingDirection.ToHorizontal(ownerController.facingDirection) * moveSpeed * Time.deltaTime);
         ownerController.anim.SetFloat("RunSpeed", 1f);
     }
 
     private void Flee()
     {
-        ownerController.transform.Translate(ownerController.transform.right * fleeSpeed * Time.fixedDeltaTime * fleeDir);
+        ownerController.transform.Translate(ownerController.transform.right * fleeSpeed * Time.deltaTime * fleeDir);
         ownerController.anim.SetFloat("RunSpeed", fleeSpeed / moveSpeed);
     }
 

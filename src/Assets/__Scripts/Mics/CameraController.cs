@@ -63,7 +63,7 @@ public class CameraController : MonoBehaviour
     {
         if (point != null)
         {
-            transform.position = Vector3.Lerp(transform.position, new Vector3(point.position.x, point.position.y, transform.position.z), Time.fixedDeltaTime * followSpeed);
+            transform.position = Vector3.Lerp(transform.position, new Vector3(point.position.x, point.position.y, transform.position.z), Time.deltaTime * followSpeed);
         }
         else
         {
@@ -84,7 +84,7 @@ public class CameraController : MonoBehaviour
             {
                 speed = 0;
             }
-            Vector3 newPos = Vector3.Lerp(transform.position, new Vector3(Player.position.x + horizontalBorder, Player.position.y + verticalBorder, transform.position.z), Time.fixedDeltaTime * speed);
+            Vector3 newPos = Vector3.Lerp(transform.position, new Vector3(Player.position.x + horizontalBorder, Player.position.y + verticalBorder, transform.position.z), Time.deltaTime * speed);
             newPos = new Vector3(Mathf.Clamp(newPos.x, minX, maxX), Mathf.Clamp(newPos.y, minY, maxY), newPos.z);
             transform.position = newPos;
         }
