@@ -9,6 +9,6 @@ public class MeleeController : WeaponController
         anim.SetTrigger(animTrigger);
         yield return new WaitForSeconds(0.1f);
 
-        GameObject bullet = Instantiate(GetRandomBullet(), bulletPos.position, Quaternion.identity);
+        Instantiate(GetRandomBullet(), bulletPos.position, Quaternion.identity);
     }
 }
