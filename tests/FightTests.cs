@@ -10,7 +10,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J10_PlayerRunsCrouchesJumpsAndLands()
+	public void PlayerRunsCrouchesJumpsAndLands()
 	{
 		Game.Fight(1);
 		var player = Game.Player;
@@ -36,7 +36,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J11_PunchAndKickOnTheFacingSideWithCooldown()
+	public void PunchAndKickOnTheFacingSideWithCooldown()
 	{
 		Game.Fight(1);
 		var player = Game.Player;
@@ -58,7 +58,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J12_HitDamagesTheOwnerWithHitStopAndRemovesTheBox()
+	public void HitDamagesTheOwnerWithHitStopAndRemovesTheBox()
 	{
 		Game.Fight(1);
 		Game.Enemy.transform.position = At(-2f);
@@ -70,7 +70,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J12_BoxesRemovedByGroundAndDashStopped()
+	public void BoxesRemovedByGroundAndDashStopped()
 	{
 		Game.Fight(1);
 		var enemy = Game.Enemy;
@@ -88,7 +88,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J12_OneDamagePerGroupPerStepAndNoneOffScreen()
+	public void OneDamagePerGroupPerStepAndNoneOffScreen()
 	{
 		Game.Fight(1);
 		var player = Game.Player;
@@ -109,7 +109,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J13_HealthBarsFollowHealthWithinBounds()
+	public void HealthBarsFollowHealthWithinBounds()
 	{
 		Game.Fight(1);
 		Game.Player.Damage(0.3f);
@@ -118,7 +118,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J14_PlayerLosesAndGoesBackToTheMenu()
+	public void PlayerLosesAndGoesBackToTheMenu()
 	{
 		Game.Fight(1);
 		Game.Do("key F10");
@@ -137,7 +137,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J15_WinningEveryStageReturnsToTheMenuWithAllUnlocked()
+	public void WinningEveryStageReturnsToTheMenuWithAllUnlocked()
 	{
 		Game.Fight(1);
 		for (int level = 1; level <= 5; level++)
@@ -159,7 +159,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J17_EnemyApproachesFleesAndStopsWhenNotVisible()
+	public void EnemyApproachesFleesAndStopsWhenNotVisible()
 	{
 		Game.Fight(1, fps: 25);
 		Game.Do("wait 4.5");
@@ -185,7 +185,7 @@ public class FightTests
 	[InlineData(3, "Explosion")]
 	[InlineData(4, "Missile")]
 	[InlineData(5, "Bullet")]
-	public void J18_EachStageEnemyHurtsThePlayerWithItsWeapon(int level, string weapon)
+	public void EachStageEnemyHurtsThePlayerWithItsWeapon(int level, string weapon)
 	{
 		Game.Fight(level);
 		bool seen = false;
@@ -197,7 +197,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void J18_GunUsesItsMeleeUpCloseAndMissilesVanishWithoutTarget()
+	public void GunUsesItsMeleeUpCloseAndMissilesVanishWithoutTarget()
 	{
 		Game.Fight(2);
 		var enemy = Game.Enemy;

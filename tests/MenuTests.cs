@@ -5,7 +5,7 @@ using Xunit;
 public class MenuTests
 {
 	[Fact]
-	public void J1_BootKeepsSoundControlAndOpensTheMenu()
+	public void BootKeepsSoundControlAndOpensTheMenu()
 	{
 		Host.Boot();
 		var sound = SoundControl.Instance;
@@ -16,7 +16,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J2_MenuShowsTheHighestStageWon()
+	public void MenuShowsTheHighestStageWon()
 	{
 		var screen = Host.Boot();
 		Assert.Contains("EnemyIcon=Char1 StageIndex=1 Play", screen);
@@ -28,7 +28,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_StageSelectPagesBetweenOneAndFiveAndLocksAboveMaxLevel()
+	public void StageSelectPagesBetweenOneAndFiveAndLocksAboveMaxLevel()
 	{
 		Host.Boot();
 		Assert.Contains("shown: PanelSelect Right Stage", Game.Do("call MainSceneManager.SelectStage"));
@@ -44,7 +44,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J5_PlayOpensTheFightAtTheChosenStage()
+	public void PlayOpensTheFightAtTheChosenStage()
 	{
 		Host.Boot();
 		PlayerPrefs.SetInt("MaxLevel", 2);
@@ -56,7 +56,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J8_FightStartsFrozenForFourSecondsWithTheStageEnemy()
+	public void FightStartsFrozenForFourSecondsWithTheStageEnemy()
 	{
 		Host.Boot();
 		PlayerPrefs.SetInt("Level", 3);
@@ -72,7 +72,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J9_PauseFreezesAndResumes()
+	public void PauseFreezesAndResumes()
 	{
 		Game.Fight(1);
 		Assert.Contains("scale 0", Game.Do("key P"));
@@ -84,7 +84,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J9_NoResumeAfterTheEndNorDuringAHitStop()
+	public void NoResumeAfterTheEndNorDuringAHitStop()
 	{
 		Game.Fight(1);
 		GameManager.Instance.SlowMotion(0.3f);
@@ -95,7 +95,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J16_RestartReloadsTheStageAndMenuGoesBack()
+	public void RestartReloadsTheStageAndMenuGoesBack()
 	{
 		Game.Fight(2);
 		Game.Do("hold LeftArrow", "wait 0.5", "release LeftArrow", "key P");
@@ -108,7 +108,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J19_DebugKeysResetRaiseAndSpawn()
+	public void DebugKeysResetRaiseAndSpawn()
 	{
 		Game.Fight(1);
 		PlayerPrefs.SetInt("MaxLevel", 3);

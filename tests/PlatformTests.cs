@@ -6,7 +6,7 @@ using Xunit;
 public class PlatformTests
 {
 	[Fact]
-	public void J4_SoundButtonMutesAndTheSettingHolds()
+	public void SoundButtonMutesAndTheSettingHolds()
 	{
 		Host.Boot();
 		var screen = Game.Do("call MainSceneManager.SoundButton");
@@ -22,7 +22,7 @@ public class PlatformTests
 	}
 
 	[Fact]
-	public void J4_ButtonSoundFlipsItsSprites()
+	public void ButtonSoundFlipsItsSprites()
 	{
 		Host.Boot();
 		ButtonSound toggle = null;
@@ -41,7 +41,7 @@ public class PlatformTests
 	}
 
 	[Fact]
-	public void J6_RateMoreAndEscapeReachThePhoneOnly()
+	public void RateMoreAndEscapeReachThePhoneOnly()
 	{
 		Host.Boot();
 		Assert.DoesNotContain("log:", Game.Do("call MainSceneManager.RateButton", "call MainSceneManager.MoreButton", "key Escape"));
@@ -52,7 +52,7 @@ public class PlatformTests
 	}
 
 	[Fact]
-	public void J7_PlatformBridgeAsksTheAndroidActivity()
+	public void PlatformBridgeAsksTheAndroidActivity()
 	{
 		Host.Boot();
 		Common.Event("gameplay");
@@ -69,7 +69,7 @@ public class PlatformTests
 	}
 
 	[Fact]
-	public void J22_SoundControlPlaysEffectsAndMusicOnceItExists()
+	public void SoundControlPlaysEffectsAndMusicOnceItExists()
 	{
 		Engine.Reset();
 		SoundControl.PlayEffect("hit");

@@ -21,7 +21,7 @@ public class PropTests
 	}
 
 	[Fact]
-	public void J20_CameraFollowsWithinBoundsAndLocksOn()
+	public void CameraFollowsWithinBoundsAndLocksOn()
 	{
 		var player = Calm();
 		var camera = Object.FindObjectOfType<CameraController>().transform;
@@ -52,7 +52,7 @@ public class PropTests
 	}
 
 	[Fact]
-	public void J21_CrateTakesHitsThroughItsHitboxAndLeavesRemains()
+	public void CrateTakesHitsThroughItsHitboxAndLeavesRemains()
 	{
 		Calm();
 		DestructibleObject crate = null;
@@ -72,7 +72,7 @@ public class PropTests
 	}
 
 	[Fact]
-	public void J21_SpawnerStartedByTheTriggerSpawnsWavesThenEnds()
+	public void SpawnerStartedByTheTriggerSpawnsWavesThenEnds()
 	{
 		Calm();
 		ObjectSpawner spawner = null;
@@ -107,7 +107,7 @@ public class PropTests
 	}
 
 	[Fact]
-	public void J21_TriggerFiresForThePlayerOnlyAndLetsItThrough()
+	public void TriggerFiresForThePlayerOnlyAndLetsItThrough()
 	{
 		var player = Calm();
 		int fired = 0;
@@ -127,7 +127,7 @@ public class PropTests
 	}
 
 	[Fact]
-	public void J21_TowerPlatformIsGroundOnlyWhenThePlayerStandsAboveIt()
+	public void TowerPlatformIsGroundOnlyWhenThePlayerStandsAboveIt()
 	{
 		var player = Calm();
 		GameObject platform = null;
@@ -150,7 +150,7 @@ public class PropTests
 	}
 
 	[Fact]
-	public void J21_TimedObjectGoesAfterItsTime()
+	public void TimedObjectGoesAfterItsTime()
 	{
 		Calm();
 		GameObject spark = null;
